@@ -134,6 +134,16 @@ public class AdScript : MonoBehaviour
         Debug.Log("AD LOADED XXX");
     }
 
+    /// <summary>
+    /// The video is shared by every scene's AdScript, so one that is gone stops listening and a
+    /// reward is paid once.
+    /// </summary>
+    private void OnDestroy()
+    {
+        this.rewardBasedVideo.OnAdFailedToLoad -= HandleRewardBasedVideoFailedToLoad;
+        this.rewardBasedVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+    }
+
     private void Interstitial_OnAdClosed(object sender, System.EventArgs e)
     {
     }

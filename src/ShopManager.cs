@@ -100,8 +100,10 @@ public class ShopManager : MonoBehaviour
             levelMachette = 1;
             PlayerPrefs.SetInt("levelMachette", levelMachette);
         }
-        // Durations are read as stored. Nothing in Start seeds them, so with no keys saved they
-        // stay at 0 until ReinitializeTimes or a purchase writes them.
+        // A fresh install has no durations saved: ReinitializeTimes seeds them, and after that they
+        // are read as stored.
+        if (!PlayerPrefs.HasKey("AimantTime"))
+            ReinitializeTimes();
         MagnetTime = PlayerPrefs.GetInt("AimantTime");
         GouassouTime = PlayerPrefs.GetInt("GouassouTime");
         LongJumpTime = PlayerPrefs.GetInt("LongJumpTime");
