@@ -25,6 +25,8 @@ public class MenuTests : Play
         Assert.Equal(100f, PlayerPrefs.GetFloat("TotalCoins"));
         Assert.Equal("Vous n'avez pas les fonds suffisants pour faire cette amélioration !", shop.DebugText.text);
         Assert.True(shop.UnlockMachette.activeSelf);
+        shop.ShowDebugHint("Machette");
+        Assert.Equal("La Machette vous permet de détruire les véhicules et obstacles devant vous.", shop.DebugText.text);
     }
 
     [Fact]

@@ -21,6 +21,10 @@ public class PowerUpTests : Play
         RunTo(140);
         Assert.False(GameManager.Instance.IsDead);
         Assert.False(bar.activeInHierarchy);
+        RunTo(176);
+        Assert.Equal(1.5f, GameManager.Instance.camstart.offset.y);
+        RunTo(185);
+        Assert.Equal(2.5f, GameManager.Instance.camstart.offset.y);
         RunTo(400);
         Assert.True(GameManager.Instance.IsDead);
         Assert.InRange(Runner.transform.position.z, 236, 240);

@@ -81,8 +81,9 @@ public class RunTests : Play
         Press(KeyCode.LeftArrow);
         Program.Command("swipe left");
         Assert.Equal(0, Runner.desiredLane);
-        Engine.Run(1f);
+        Engine.Run(2f);
         Assert.Equal(-2f, Runner.transform.position.x, 1);
+        Assert.Equal(-1.5f, GameManager.Instance.camstart.transform.position.x, 1);
         for (int i = 0; i < 3; i++) Program.Command("swipe right");
         Engine.Run(1f);
         Assert.Equal(2, Runner.desiredLane);
