@@ -41,7 +41,8 @@ public class GameManager : MonoBehaviour
 
     public void TapToStart()
     {
-        if (isGameStarted)
+        // A run starts once, and not again after the runner has died.
+        if (isGameStarted || IsDead)
             return;
         isGameStarted = true;
         GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerMotor>().StartRunning();

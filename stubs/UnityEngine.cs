@@ -346,7 +346,7 @@ namespace UnityEngine
                     Send(c, "Start");
                 }
             foreach (Component c in Active())
-                if (c.gameObject.activeInHierarchy) Send(c, "Update");
+                if (c.started && c.gameObject.activeInHierarchy) Send(c, "Update");
             var resumed = routines.ToList();
             foreach (var call in invokes.Where(i => i.at <= Time.time).OrderBy(i => i.at).ToList())
             {
@@ -360,7 +360,7 @@ namespace UnityEngine
             }
             DG.Tweening.DOTween.Step(Time.deltaTime);
             foreach (Component c in Active())
-                if (c.gameObject.activeInHierarchy) Send(c, "LateUpdate");
+                if (c.started && c.gameObject.activeInHierarchy) Send(c, "LateUpdate");
             foreach (var d in doomed.Where(d => d.at <= Time.time).ToList())
             {
                 doomed.Remove(d);
