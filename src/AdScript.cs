@@ -140,8 +140,8 @@ public class AdScript : MonoBehaviour
     /// </summary>
     private void OnDestroy()
     {
-        this.rewardBasedVideo.OnAdFailedToLoad -= HandleRewardBasedVideoFailedToLoad;
-        this.rewardBasedVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+        RewardBasedVideoAd.Instance.OnAdFailedToLoad -= HandleRewardBasedVideoFailedToLoad;
+        RewardBasedVideoAd.Instance.OnAdRewarded -= HandleRewardBasedVideoRewarded;
     }
 
     private void Interstitial_OnAdClosed(object sender, System.EventArgs e)

@@ -207,7 +207,7 @@ namespace UnityEngine
 
         /// <summary>Calls a script's message (Awake, Update, OnTriggerEnter...) if it has one; an
         /// exception is printed, and the frame goes on, as in Unity.</summary>
-        public static void Send(Object target, string message, params object[] args)
+        internal static void Send(Object target, string message, params object[] args)
         {
             Type type = target.GetType();
             if (!methods.TryGetValue((type, message), out MethodInfo method))
@@ -480,12 +480,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Set(key, value);
         public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value);
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            File.Delete(path);
-        }
     }
 
     public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, WindowsEditor, Android, IPhonePlayer }
