@@ -91,6 +91,22 @@ public class RunTests : Play
     }
 
     [Fact]
+    public void ASlidePassesUnderTheBarAndAMovingObstacleThrowsTheRunnerUp()
+    {
+        StartRun();
+        Press(KeyCode.LeftArrow);
+        RunTo(57.5f);
+        Press(KeyCode.UpArrow);
+        RunTo(107.5f);
+        Press(KeyCode.DownArrow);
+        RunTo(200);
+        Assert.True(GameManager.Instance.IsDead);
+        Assert.InRange(Runner.transform.position.z, 149, 150);
+        Engine.Run(0.4f);
+        Assert.Equal(5f, Runner.transform.position.y, 2);
+    }
+
+    [Fact]
     public void ASlideShrinksTheRunnerForOneSecond()
     {
         StartRun();
