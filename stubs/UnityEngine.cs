@@ -27,11 +27,8 @@ namespace UnityEngine
 
         public static GameObject Instantiate(GameObject original) => Engine.Clone(original);
 
-        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
-        {
-            GameObject clone = Engine.Clone(original, g => { g.transform.position = position; g.transform.rotation = rotation; });
-            return clone;
-        }
+        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) =>
+            Engine.Clone(original, g => { g.transform.position = position; g.transform.rotation = rotation; });
 
         public static void Destroy(Object obj, float t = 0f)
         {
@@ -318,12 +315,11 @@ namespace UnityEngine
                 return;
             }
             var root = (GameObject)obj;
-            bool active = root.activeInHierarchy;
             foreach (GameObject g in root.Tree(false).ToList())
             {
                 foreach (Component c in g.components.ToList())
                 {
-                    if (active) Disable(c);
+                    Disable(c);
                     Send(c, "OnDestroy");
                     c.destroyed = true;
                 }
