@@ -141,39 +141,32 @@ namespace UnityEngine.UI
         public bool interactable = true;
     }
 
-    public class Slider : Behaviour
+    /// <summary>A control whose value, when set, tells its listeners (the stand-in's shared part of
+    /// Slider, Toggle and Dropdown).</summary>
+    public class ValueControl<T> : Behaviour
     {
-        public UnityEvent<float> onValueChanged = new UnityEvent<float>();
-        private float current;
+        public UnityEvent<T> onValueChanged = new UnityEvent<T>();
+        protected T current;
 
-        public float value
+        protected void Set(T value)
         {
-            get => current;
-            set
-            {
-                current = value;
-                onValueChanged.Invoke(value);
-            }
+            current = value;
+            onValueChanged.Invoke(value);
         }
     }
 
-    public class Toggle : Behaviour
+    public class Slider : ValueControl<float>
     {
-        public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
-        private bool on = true;
-
-        public bool isOn
-        {
-            get => on;
-            set
-            {
-                on = value;
-                onValueChanged.Invoke(value);
-            }
-        }
+        public float value { get => current; set => Set(value); }
     }
 
-    public class Dropdown : Behaviour
+    public class Toggle : ValueControl<bool>
+    {
+        public Toggle() => current = true;
+        public bool isOn { get => current; set => Set(value); }
+    }
+
+    public class Dropdown : ValueControl<int>
     {
         public class OptionData
         {
@@ -182,18 +175,7 @@ namespace UnityEngine.UI
         }
 
         public List<OptionData> options = new List<OptionData>();
-        public UnityEvent<int> onValueChanged = new UnityEvent<int>();
-        private int current;
-
-        public int value
-        {
-            get => current;
-            set
-            {
-                current = value;
-                onValueChanged.Invoke(value);
-            }
-        }
+        public int value { get => current; set => Set(value); }
     }
 }
 
