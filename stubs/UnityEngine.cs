@@ -199,8 +199,9 @@ namespace UnityEngine
         internal static bool building;
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
+        // Lazy, so a search stops at its first find; the frame's passes take a snapshot.
         internal static IEnumerable<Component> Active() =>
-            objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList();
+            objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components);
 
         /// <summary>Calls a script's message (Awake, Update, OnTriggerEnter...) if it has one; an
         /// exception is printed, and the frame goes on, as in Unity.</summary>
@@ -335,13 +336,13 @@ namespace UnityEngine
         {
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
-            foreach (Component c in Active())
+            foreach (Component c in Active().ToList())
                 if (!c.started && c.awoken && c.gameObject.activeInHierarchy)
                 {
                     c.started = true;
                     Send(c, "Start");
                 }
-            foreach (Component c in Active())
+            foreach (Component c in Active().ToList())
                 if (c.started && c.gameObject.activeInHierarchy) Send(c, "Update");
             var resumed = routines.ToList();
             foreach (var call in invokes.Where(i => i.at <= Time.time).OrderBy(i => i.at).ToList())
@@ -355,7 +356,7 @@ namespace UnityEngine
                 else if (!(r.routine.Current is YieldInstruction wait && wait.keepWaiting) && !r.routine.MoveNext()) routines.Remove(r);
             }
             DG.Tweening.DOTween.Step(Time.deltaTime);
-            foreach (Component c in Active())
+            foreach (Component c in Active().ToList())
                 if (c.started && c.gameObject.activeInHierarchy) Send(c, "LateUpdate");
             foreach (var d in doomed.Where(d => d.at <= Time.time).ToList())
             {
