@@ -206,7 +206,7 @@ public static class Scenes
         mix.masterToogle.onValueChanged.AddListener(mix.DisabeSound);
 
         GameObject shopPanel = menu.Panel_Shop;
-        var shop = With<ShopManager>("ShopManager", canvas);
+        var shop = shopPanel.AddComponent<ShopManager>();
         Text ShopText(string name) => With<Text>(name, shopPanel);
         shop.totalCoins = ShopText("TotalCoins");
         shop.totalAlloco = ShopText("TotalAlloco");

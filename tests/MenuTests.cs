@@ -11,6 +11,7 @@ public class MenuTests : Play
     {
         PlayerPrefs.SetFloat("TotalCoins", 2600);
         Load("GameScene");
+        Program.Command("click MainMenuUIScript.ShowPanel_Shop");
         var shop = Find<ShopManager>();
         shop.BuyMagnet();
         Assert.Equal(2, PlayerPrefs.GetInt("levelMagnet"));
@@ -35,6 +36,7 @@ public class MenuTests : Play
         PlayerPrefs.SetFloat("TotalCoins", 40000);
         PlayerPrefs.SetInt("Level", 5);
         Load("GameScene");
+        Program.Command("click MainMenuUIScript.ShowPanel_Shop");
         var shop = Find<ShopManager>();
         Assert.False(shop.UnlockMachette.activeSelf);
         for (int i = 0; i < 6; i++) shop.BuyTaxi();
@@ -72,6 +74,26 @@ public class MenuTests : Play
         var persos = Find<PersoManager>();
         Assert.Equal("SKelly(Clone)", persos.currentPerso.PersoPrefab.name);
         Assert.Equal("SKelly", persos.currentAvatar.sprite.name);
+    }
+
+    [Fact]
+    public void ACharacterBoughtWhileTheShopIsClosedLeavesTheShopRefusingWhatOnlyTheOldTotalPaid()
+    {
+        PlayerPrefs.SetFloat("TotalCoins", 2600);
+        Load("GameScene");
+        var menu = Find<MainMenuUIScript>();
+        menu.ShowPanel_Perso();
+        Engine.Step();
+        Find<PersoShop>().SelectCasePerso("SKelly");
+        Find<PersoShop>().BuyOrSelect();
+        menu.Close_Panel("Panel_Perso");
+        Program.Command("click MainMenuUIScript.ShowPanel_Shop");
+        var shop = Find<ShopManager>();
+        Assert.Equal("100", shop.totalCoins.text);
+        shop.BuyMagnet();
+        Assert.Equal(1, PlayerPrefs.GetInt("levelMagnet"));
+        Assert.Equal(100f, PlayerPrefs.GetFloat("TotalCoins"));
+        Assert.Equal("Vous n'avez pas les fonds suffisants pour faire cette amélioration !", shop.DebugText.text);
     }
 
     [Fact]

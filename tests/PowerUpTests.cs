@@ -6,7 +6,10 @@ public class PowerUpTests : Play
     [Fact]
     public void ARunPicksTheMagnetShoesMachetteAllocoAndABoxThenAnObstacleEndsItOnceTheMachetteIsOut()
     {
-        StartRun();
+        Load("GameScene");
+        Program.Command("click MainMenuUIScript.ShowPanel_Shop");
+        Program.Command("click MainMenuUIScript.Close_Panel Panel_Shop");
+        GameManager.Instance.TapToStart();
         GameObject bar = System.Array.Find(Object.FindObjectsOfType<BlockSpawner>(), s => s.type == PieceType.slide).gameObject.GetComponentInChildren<BoxCollider>().gameObject;
         RunTo(30);
         Assert.Equal("4", GameManager.Instance.coinText.text);
@@ -34,6 +37,7 @@ public class PowerUpTests : Play
     public void EachPowerUpLastsTheTimeThatAFreshInstallSeeds()
     {
         Load("GameScene");
+        Program.Command("click MainMenuUIScript.ShowPanel_Shop");
         Assert.Equal(12, PlayerPrefs.GetInt("AimantTime"));
         var slots = GameManager.Instance.GetComponent<SlotPickManager>();
         GameObject coin = GameObject.Find("Coin");
