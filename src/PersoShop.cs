@@ -27,6 +27,11 @@ public class PersoShop : MonoBehaviour
 
     void OnEnable() 
     {
+        // Coins are stored as a float and cut down to an int here, so 12.9 saved coins show and
+        // spend as 12.
+        allCoins = (int)PlayerPrefs.GetFloat("TotalCoins");
+        totalCoins.text = allCoins.ToString();
+        totalAlloco.text = PlayerPrefs.GetInt("Alloco").ToString();
         // An empty value means no stored choice, so no entry matches and the button keeps its
         // scene defaults.
         string actualPerso = PlayerPrefs.GetString("ActualPerso");
@@ -58,14 +63,6 @@ public class PersoShop : MonoBehaviour
             }
             
     } 
-    void Start()
-    {
-        // Coins are stored as a float and cut down to an int here, so 12.9 saved coins show and
-        // spend as 12.
-        allCoins = (int)PlayerPrefs.GetFloat("TotalCoins");
-        totalCoins.text = allCoins.ToString();
-        totalAlloco.text = PlayerPrefs.GetInt("Alloco").ToString();
-    }
     /// <summary>
     /// Called by each character tile with its name; a name matching no entry leaves the preview and
     /// selection unchanged.

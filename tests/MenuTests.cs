@@ -97,6 +97,27 @@ public class MenuTests : Play
     }
 
     [Fact]
+    public void CoinsSpentInTheShopWhileTheCharacterPanelIsHiddenLeaveItRefusingWhatOnlyTheOldTotalPaid()
+    {
+        PlayerPrefs.SetFloat("TotalCoins", 2600);
+        Load("GameScene");
+        var menu = Find<MainMenuUIScript>();
+        menu.ShowPanel_Perso();
+        menu.Close_Panel("Panel_Perso");
+        Program.Command("click MainMenuUIScript.ShowPanel_Shop");
+        Find<ShopManager>().BuyMagnet();
+        menu.Close_Panel("Panel_Shop");
+        menu.ShowPanel_Perso();
+        var shop = Find<PersoShop>();
+        Assert.Equal("2100", shop.totalCoins.text);
+        shop.SelectCasePerso("SKelly");
+        shop.BuyOrSelect();
+        Assert.Equal("Vous n'avez pas les fonds suffisants pour acheter ce Perso !", shop.DebugMessage.GetComponentInChildren<Text>().text);
+        Assert.Equal(2100f, PlayerPrefs.GetFloat("TotalCoins"));
+        Assert.Equal(0, PlayerPrefs.GetInt("SKelly_unlock"));
+    }
+
+    [Fact]
     public void TheFirstLaunchOpensDayOneWhoseClaimPaysOnce()
     {
         Load("GameScene");
