@@ -58,6 +58,10 @@ public static class Program
             case "wait":
                 for (int i = 0; i < Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) * 60); i++) Step();
                 break;
+            case "pause":
+                Engine.Pause(true);
+                Engine.Pause(false);
+                break;
             case "prefs":
                 if (File.Exists(PlayerPrefs.path)) Console.Write(File.ReadAllText(PlayerPrefs.path));
                 break;

@@ -136,12 +136,14 @@ public class AdScript : MonoBehaviour
 
     /// <summary>
     /// The video is shared by every scene's AdScript, so one that is gone stops listening and a
-    /// reward is paid once.
+    /// reward is paid once. Its own interstitial goes with it.
     /// </summary>
     private void OnDestroy()
     {
         RewardBasedVideoAd.Instance.OnAdFailedToLoad -= HandleRewardBasedVideoFailedToLoad;
         RewardBasedVideoAd.Instance.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+        if (interstitial != null)
+            interstitial.Destroy();
     }
 
     private void Interstitial_OnAdClosed(object sender, System.EventArgs e)

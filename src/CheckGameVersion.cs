@@ -19,8 +19,8 @@ public class CheckGameVersion : MonoBehaviour
 
     void Start()
     {
-        // The flag is 1 after the panel was closed and 0 after a quit. A missing key reads 0, so
-        // the first launch always checks.
+        // The flag is 1 after the panel was closed and 0 after a quit or a pause (a mobile app is
+        // paused before it is killed). A missing key reads 0, so the first launch always checks.
         reloadingMAJ = PlayerPrefs.GetInt("reloadingMAJ");
         if (versionGameText != null)
         {
@@ -33,7 +33,7 @@ public class CheckGameVersion : MonoBehaviour
             // Kept hidden until the reply arrives, so the panel appears only on an explicit "1".
             panelUpdateGame.SetActive(false);
             WWWForm form = new WWWForm();
-            form.AddField("version", versionGame.ToString());
+            form.AddField("version", versionGame.ToString(System.Globalization.CultureInfo.InvariantCulture));
             WWW www = new WWW(updateURL, form);
             StartCoroutine(GetVersion(www));       
     }
@@ -102,6 +102,12 @@ public class CheckGameVersion : MonoBehaviour
     private void OnApplicationQuit()
     {
         PlayerPrefs.SetInt("reloadingMAJ", 0);
+    }
+
+    private void OnApplicationPause(bool pause)
+    {
+        if (pause)
+            PlayerPrefs.SetInt("reloadingMAJ", 0);
     }
 
 

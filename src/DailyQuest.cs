@@ -68,8 +68,9 @@ public class DailyQuest : MonoBehaviour
         lastPlayDay = PlayerPrefs.GetInt("LastPlayDay");
         cumulDay = PlayerPrefs.GetInt("CumulDay");
 
-        // Any missing key means a first run, which starts the streak at day 1.
-        if (lastPlayDate == string.Empty || lastPlayDay == 0 || cumulDay == 0)
+        // A missing date means a first run, which starts the streak at day 1. CumulDay 0 is the
+        // cycle closed on day 5.
+        if (lastPlayDate == string.Empty || lastPlayDay == 0)
         {
             PanelDailyReward.SetActive(true);
 
@@ -127,13 +128,13 @@ public class DailyQuest : MonoBehaviour
 
             System.DateTime dt = System.Convert.ToDateTime(lastPlayDate);
             // Both dates are midnights, so TotalDays is a whole number. Last play on the 3rd and
-            // now the 4th gives 1, and the streak grows. Now the 6th gives 3, and the streak
-            // restarts at 1. A value of 0 or less leaves CumulDay as it was.
+            // now the 4th gives 1, and the streak grows, from day 5 back to day 1. Now the 6th
+            // gives 3, and the streak restarts at 1. A value of 0 or less leaves CumulDay as it was.
             System.TimeSpan ts = System.DateTime.Now.Date - dt;
 
             if (ts.TotalDays == 1)
             {
-                cumulDay = PlayerPrefs.GetInt("CumulDay");
+                cumulDay = PlayerPrefs.GetInt("CumulDay") % 5;
                 cumulDay++;
                 PlayerPrefs.SetInt("CumulDay", cumulDay);
             }
@@ -276,8 +277,8 @@ public class DailyQuest : MonoBehaviour
     }
 
     /// <summary>
-    /// timeScale is restored to 1 even when the panel did not pause the game. The streak wraps only
-    /// when the panel is closed on day 5.
+    /// timeScale is restored to 1 even when the panel did not pause the game. Closed on day 5, the
+    /// streak is saved as 0, so the next day is day 1.
     /// </summary>
     public void Close_Daily()
     {
@@ -286,7 +287,7 @@ public class DailyQuest : MonoBehaviour
         Time.timeScale = 1;
         if(cumulDay == 5)
         {
-            cumulDay = 1;
+            cumulDay = 0;
             PlayerPrefs.SetInt("CumulDay", cumulDay);
         }
     }

@@ -322,7 +322,8 @@ public class PlayerMotor : MonoBehaviour {
         transform.DOMove(new Vector3(transform.position.x, -1.83f, transform.position.z), 0.2f).SetEase(Ease.Linear);
         isRunning = false;
         anim.SetTrigger("Death");
-        currentZekino.GetComponent<Animator>().SetTrigger("Death");
+        if(currentZekino != null)
+            currentZekino.GetComponent<Animator>().SetTrigger("Death");
         // The chaser plays its part 0.2 seconds after the death animation starts.
         Invoke("EndZekino", 0.2f);
         GameManager.Instance.isGameStarted = false;
@@ -382,7 +383,8 @@ public class PlayerMotor : MonoBehaviour {
         transform.DOMove(new Vector3(transform.position.x, -1.83f, transform.position.z), 0.2f).SetEase(Ease.Linear);
         isRunning = false;
         anim.SetTrigger("Death");
-        currentZekino.GetComponent<Animator>().SetTrigger("Death");
+        if(currentZekino != null)
+            currentZekino.GetComponent<Animator>().SetTrigger("Death");
         Invoke("EndZekino", 0.2f);
         camstart.StopFollow();
         FindObjectOfType<AudioManager>().Play("Struggle");
@@ -461,11 +463,12 @@ public class PlayerMotor : MonoBehaviour {
 
     /// <summary>
     /// Runs 5 seconds after a catch; if no second catch came by then, the count goes back to zero
-    /// and the chaser is released and removed.
+    /// and the chaser is released and removed. After death both are kept for the end sequence.
     /// </summary>
     public void ResetStruggle()
     {
-        nbStruggles = 0;
+        if(GameManager.Instance.IsDead == false)
+            nbStruggles = 0;
         anim.SetInteger("NbStruggles", nbStruggles);
         if(currentZekino != null)
             {

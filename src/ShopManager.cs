@@ -310,6 +310,8 @@ public class ShopManager : MonoBehaviour
             nbDepartRapide++;
             int newAllCoins = allCoins - priceDepartRapide;
             PlayerPrefs.SetFloat("TotalCoins", newAllCoins);
+            allCoins = (int)PlayerPrefs.GetFloat("TotalCoins");
+            totalCoins.text = allCoins.ToString();
             PlayerPrefs.SetInt("DepartRapide", nbDepartRapide);
             nbDepartRapide = PlayerPrefs.GetInt("DepartRapide");
             nbDepartText.text = nbDepartRapide.ToString();

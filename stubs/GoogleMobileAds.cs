@@ -1,6 +1,6 @@
 // Stand-in for Google Mobile Ads (GoogleMobileAds.Api): an ad service, not here and not rebuilt. A
-// plain stand-in: LoadAd makes an ad loaded, Show shows it (a line printed), and a rewarded video
-// raises OnAdRewarded when shown.
+// plain stand-in: LoadAd makes an ad loaded, Show shows it (a line printed), Destroy unloads it,
+// and a rewarded video raises OnAdRewarded when shown.
 using System;
 using UnityEngine;
 
@@ -37,6 +37,8 @@ namespace GoogleMobileAds.Api
             loaded = false;
             Debug.Log("[ad] interstitial " + adUnitId + " shown");
         }
+
+        public void Destroy() => loaded = false;
     }
 
     public class RewardBasedVideoAd

@@ -51,6 +51,11 @@ namespace UnityEngine
 
     public class ScriptableObject : Object { }
 
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public sealed class GameObject : Object
     {
         public string tag = "Untagged";
@@ -83,7 +88,8 @@ namespace UnityEngine
             return c;
         }
 
-        public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+        // As in Unity, a destroyed object throws when asked for its parts.
+        public T GetComponent<T>() => destroyed ? throw new MissingReferenceException("The object of type 'GameObject' has been destroyed") : components.OfType<T>().FirstOrDefault();
 
         public Component[] GetComponents() => components.ToArray();
 
@@ -370,6 +376,12 @@ namespace UnityEngine
         public static void Run(float seconds)
         {
             for (int i = 0; i < Math.Round(seconds * 60); i++) Step();
+        }
+
+        /// <summary>The app sent to the background (true) or back (false): OnApplicationPause to every script.</summary>
+        public static void Pause(bool paused)
+        {
+            foreach (Component c in objects.SelectMany(g => g.components).ToList()) Send(c, "OnApplicationPause", paused);
         }
 
         /// <summary>End of play: OnApplicationQuit to every script.</summary>

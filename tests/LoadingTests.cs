@@ -79,11 +79,14 @@ public class LoadingTests : Play
     }
 
     [Fact]
-    public void AClosedPanelSkipsTheCheckUntilTheGameQuitsAndTheUpdatePageOpensForThePlatform()
+    public void AClosedPanelSkipsTheCheckUntilTheGamePausesOrQuitsAndTheUpdatePageOpensForThePlatform()
     {
         Assert.True(PanelShows(1.1f, "Vous n'êtes pas à jour"));
         Find<CheckGameVersion>().CloseUpdatePanel();
         Assert.False(PanelShows(1.1f, ""));
+        Engine.Pause(true);
+        Assert.True(PanelShows(1.1f, "Vous n'êtes pas à jour"));
+        Find<CheckGameVersion>().CloseUpdatePanel();
         Engine.Quit();
         Assert.False(PlayerPrefs.GetInt("reloadingMAJ") == 1);
         Application.platform = RuntimePlatform.Android;

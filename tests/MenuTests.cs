@@ -44,8 +44,10 @@ public class MenuTests : Play
         Assert.Equal(13, PlayerPrefs.GetInt("TaxiTime"));
         Assert.Equal("Bravo, vous avez atteint le niveau maximum pour votre Taxi !", shop.DebugText.text);
         shop.BuyDepartRapide();
-        Assert.Equal(40000f - 27500 - 5000, PlayerPrefs.GetFloat("TotalCoins"));
-        Assert.Equal(1, PlayerPrefs.GetInt("DepartRapide"));
+        shop.BuyDepartRapide();
+        Assert.Equal(40000f - 27500 - 10000, PlayerPrefs.GetFloat("TotalCoins"));
+        Assert.Equal("2500", shop.totalCoins.text);
+        Assert.Equal(2, PlayerPrefs.GetInt("DepartRapide"));
     }
 
     [Fact]
@@ -145,7 +147,15 @@ public class MenuTests : Play
         Assert.Equal(3, PlayerPrefs.GetInt("Alloco"));
         Assert.Equal(1, PlayerPrefs.GetInt("DepartRapide"));
         daily.Close_Daily();
-        Assert.Equal(1, PlayerPrefs.GetInt("CumulDay"));
+        Load("GameScene");
+        Assert.False(Find<DailyQuest>().PanelDailyReward.activeSelf);
+        PlayerPrefs.SetString("LastPlayDate", daysAgo(1));
+        Load("GameScene");
+        Assert.True(Find<DailyQuest>().collecter01.interactable);
+        PlayerPrefs.SetString("LastPlayDate", daysAgo(1));
+        PlayerPrefs.SetInt("CumulDay", 5);
+        Load("GameScene");
+        Assert.Equal(1, Find<DailyQuest>().cumulDay);
         PlayerPrefs.SetString("LastPlayDate", daysAgo(3));
         PlayerPrefs.SetInt("CumulDay", 3);
         Load("GameScene");

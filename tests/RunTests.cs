@@ -72,6 +72,30 @@ public class RunTests : Play
         Assert.Null(chaser.transform.parent);
         Engine.Run(2f);
         Assert.True(chaser == null);
+        Engine.Run(3f);
+        Assert.False(GameManager.Instance.isGameStarted);
+        Assert.True(PlayerPrefs.HasKey("XP"));
+    }
+
+    [Fact]
+    public void OnceTheChaserLeftTheDecorWallEndsTheRunWithItsScoresSaved()
+    {
+        StartRun();
+        RunTo(37);
+        Press(KeyCode.RightArrow);
+        RunTo(57.5f);
+        Press(KeyCode.UpArrow);
+        RunTo(107.5f);
+        Press(KeyCode.DownArrow);
+        foreach (var (z, key) in new[] { (113f, KeyCode.RightArrow), (212f, KeyCode.LeftArrow), (225f, KeyCode.RightArrow), (245f, KeyCode.LeftArrow) })
+        {
+            RunTo(z);
+            Press(key);
+        }
+        Engine.Run(8f);
+        Assert.InRange(Runner.transform.position.z, 298, 300);
+        Assert.False(GameManager.Instance.isGameStarted);
+        Assert.True(PlayerPrefs.HasKey("XP"));
     }
 
     [Fact]
