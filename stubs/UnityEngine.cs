@@ -381,7 +381,7 @@ namespace UnityEngine
         /// <summary>The app sent to the background (true) or back (false): OnApplicationPause to every script.</summary>
         public static void Pause(bool paused)
         {
-            foreach (Component c in objects.SelectMany(g => g.components).ToList()) Send(c, "OnApplicationPause", paused);
+            foreach (GameObject g in objects.ToList()) SendAll(g, "OnApplicationPause", paused);
         }
 
         /// <summary>End of play: OnApplicationQuit to every script.</summary>
