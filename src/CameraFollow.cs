@@ -53,24 +53,24 @@ public class CameraFollow : MonoBehaviour
 
         // Only x comes from the lane (lanes 0, 1, 2 give x -1.5, 0, 1.5), while y and z follow the
         // player plus offset.
-        Vector3 deskPosition = lookAt.position + offset;
+        Vector3 desiredPosition = lookAt.position + offset;
         if (playerMotor.desiredLane == 1)
         {
-            deskPosition.x = 0;
+            desiredPosition.x = 0;
         }
 
         if (playerMotor.desiredLane == 0)
         {
-            deskPosition.x = -1.5f;
+            desiredPosition.x = -1.5f;
         }
 
         if (playerMotor.desiredLane == 2)
         {
-            deskPosition.x = 1.5f;
+            desiredPosition.x = 1.5f;
         }
 
         // A new one-second tween starts every frame toward the latest target.
-        transform.DOMove(deskPosition, 1);
+        transform.DOMove(desiredPosition, 1);
 
         // Covers 10% of the remaining rotation each frame, so the speed of the tilt depends on the
         // frame rate.
