@@ -111,8 +111,8 @@ public class AdScript : MonoBehaviour
         Debug.Log("nb Alloco :" + allocosave);
         // Needs an active object named DebugMessageRewardVideo in the current scene, because Find
         // skips inactive objects.
-        GameObject GetDebugMessage = GameObject.Find("DebugMessageRewardVideo");
-        GetDebugMessage.GetComponent<DOTweenAnimation>().DOPlay();
+        GameObject debugMessage = GameObject.Find("DebugMessageRewardVideo");
+        debugMessage.GetComponent<DOTweenAnimation>().DOPlay();
     }
 
     private void RequestInterstitialAds()
