@@ -331,27 +331,27 @@ public class ShopManager : MonoBehaviour
             if(levelMagnet == i) 
             {
                 priceMagnet = 500 * i * i;
-                MagnetFill.fillAmount = (float)i / (float)(6);
+                MagnetFill.fillAmount = (float)i / 6;
             }
             if(levelGouassou == i)
             {
                 priceGouassou = 500 * i * i;
-                GouassouFill.fillAmount = (float)i / (float)(6);
+                GouassouFill.fillAmount = (float)i / 6;
             }
             if(levelLongJump == i)
             {
                 priceLongJump = 500 * i * i;
-                LongJumpFill.fillAmount = (float)i / (float)(6);
+                LongJumpFill.fillAmount = (float)i / 6;
             }
             if(levelTaxi == i)
             {
                 priceTaxi = 500 * i * i;
-                TaxiFill.fillAmount = (float)i / (float)(6);
+                TaxiFill.fillAmount = (float)i / 6;
             }
             if(levelMachette == i)
             {
                 priceMachette = 500 * i * i;
-                MachetteFill.fillAmount = (float)i / (float)(6);
+                MachetteFill.fillAmount = (float)i / 6;
             }
         }
         // The quick-start price is fixed and does not depend on any level.
