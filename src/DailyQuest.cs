@@ -106,7 +106,6 @@ public class DailyQuest : MonoBehaviour
         }
 
         System.DateTime date1 = System.DateTime.Now;
-        int heure = System.DateTime.Now.Hour;
         System.TimeSpan diff = date1.Subtract(System.Convert.ToDateTime(lastPlayDate));
         timeSpan = diff.ToString();
 
